@@ -248,8 +248,7 @@ namespace AutoScale.Forms
                 // character. An empty box gives -1 and shows the prompt.
                 if (dbBackupPath.ToUpper().LastIndexOf(".BAK") > 0)
                 {
-                    // With no backslash, -1 + 1 = 0 keeps the whole string.
-                    string filename = dbBackupPath.Substring(dbBackupPath.LastIndexOf("\\") + 1);
+                    string filename = Path.GetFileName(dbBackupPath);
                     string dbname = "AWS_V5";
                     // A name such as "AMMWSX_1.bak" restores into "AMMWSX". A name with no
                     // underscore throws, and the outer catch shows that as a message. Every other

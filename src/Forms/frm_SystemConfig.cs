@@ -428,22 +428,22 @@ namespace AutoScale.Forms
                 if (dSet.Tables.Count > 0 && dSet.Tables.Contains("ManualScaleSetting") && dSet.Tables["ManualScaleSetting"].Rows.Count > 0)
                 {
                     DataRow[] dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='ZeroUpperlimit'");
-                    lbZeroUpper.Text = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : "零点上限(kg):";
+                    lbZeroUpper.Text = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : "零点上限(kg):";
                     dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='ZeroLowerlimit'");
-                    lbZeroLower.Text = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : "零点下限(kg):";
+                    lbZeroLower.Text = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : "零点下限(kg):";
                     dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='ZeroStableTimes'");
-                    lbZeroStableTimes.Text = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : "零点稳定时间(s):";
+                    lbZeroStableTimes.Text = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : "零点稳定时间(s):";
                     dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='WeightStableTimes'");
-                    lbWeightStableTimes.Text = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : "称重稳定时间(s):";
+                    lbWeightStableTimes.Text = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : "称重稳定时间(s):";
                     dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='ManualTare'");
-                    ManualTareCheckBox.Text = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : "手工去皮";
+                    ManualTareCheckBox.Text = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : "手工去皮";
                 }
 
-                tbZeroUpperlimit.Text = AutoScale.Properties.Settings.Default.ZeroUpperlimit.ToString();
-                tbZeroLowerlimit.Text = AutoScale.Properties.Settings.Default.ZeroLowerlimit.ToString();
-                tbZeroStableTimes.Text = AutoScale.Properties.Settings.Default.ZeroStableTimes.ToString();
-                tbWeightStableTimes.Text = AutoScale.Properties.Settings.Default.WeightStableTimes.ToString();
-                ManualTareCheckBox.Checked = AutoScale.Properties.Settings.Default.IsManualTare;
+                tbZeroUpperlimit.Text = Properties.Settings.Default.ZeroUpperlimit.ToString();
+                tbZeroLowerlimit.Text = Properties.Settings.Default.ZeroLowerlimit.ToString();
+                tbZeroStableTimes.Text = Properties.Settings.Default.ZeroStableTimes.ToString();
+                tbWeightStableTimes.Text = Properties.Settings.Default.WeightStableTimes.ToString();
+                ManualTareCheckBox.Checked = Properties.Settings.Default.IsManualTare;
             }
             catch (Exception ex)
             {
@@ -510,7 +510,7 @@ namespace AutoScale.Forms
                         // Alert texts come from the XML keys A242 to A245. When a key is absent,
                         // the Chinese text set just above is used.
                         DataRow[] dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='A242'");
-                        strAlert = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : strAlert;
+                        strAlert = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : strAlert;
                     }
                     MessageBox.Show(strAlert);
                     tbZeroUpperlimit.SelectAll();
@@ -522,7 +522,7 @@ namespace AutoScale.Forms
                     if (dSet.Tables.Count > 0 && dSet.Tables.Contains("ManualScaleSetting") && dSet.Tables["ManualScaleSetting"].Rows.Count > 0)
                     {
                         DataRow[] dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='A243'");
-                        strAlert = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : strAlert;
+                        strAlert = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : strAlert;
                     }
                     MessageBox.Show(strAlert);
                     tbZeroLowerlimit.SelectAll();
@@ -534,7 +534,7 @@ namespace AutoScale.Forms
                     if (dSet.Tables.Count > 0 && dSet.Tables.Contains("ManualScaleSetting") && dSet.Tables["ManualScaleSetting"].Rows.Count > 0)
                     {
                         DataRow[] dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='A244'");
-                        strAlert = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : strAlert;
+                        strAlert = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : strAlert;
                     }
                     MessageBox.Show(strAlert);
                     tbZeroStableTimes.SelectAll();
@@ -546,7 +546,7 @@ namespace AutoScale.Forms
                     if (dSet.Tables.Count > 0 && dSet.Tables.Contains("ManualScaleSetting") && dSet.Tables["ManualScaleSetting"].Rows.Count > 0)
                     {
                         DataRow[] dr = dSet.Tables["ManualScaleSetting"].Select("ParamName='A245'");
-                        strAlert = dr.Length > 0 ? dr[0][AutoScale.Common.Mtd.Language].ToString() : strAlert;
+                        strAlert = dr.Length > 0 ? dr[0][Common.Mtd.Language].ToString() : strAlert;
                     }
                     MessageBox.Show(strAlert);
                     tbWeightStableTimes.SelectAll();
@@ -555,12 +555,12 @@ namespace AutoScale.Forms
 
                 // The app settings are saved before the XML is touched. If the XML step fails, the
                 // settings still hold the new values.
-                AutoScale.Properties.Settings.Default.ZeroLowerlimit = ZeroLowerlimit;
-                AutoScale.Properties.Settings.Default.ZeroUpperlimit = ZeroUpperlimit;
-                AutoScale.Properties.Settings.Default.ZeroStableTimes = ZeroStableTimes;
-                AutoScale.Properties.Settings.Default.WeightStableTimes = WeightStableTimes;
-                AutoScale.Properties.Settings.Default.IsManualTare = ManualTareCheckBox.Checked;
-                AutoScale.Properties.Settings.Default.Save();
+                Properties.Settings.Default.ZeroLowerlimit = ZeroLowerlimit;
+                Properties.Settings.Default.ZeroUpperlimit = ZeroUpperlimit;
+                Properties.Settings.Default.ZeroStableTimes = ZeroStableTimes;
+                Properties.Settings.Default.WeightStableTimes = WeightStableTimes;
+                Properties.Settings.Default.IsManualTare = ManualTareCheckBox.Checked;
+                Properties.Settings.Default.Save();
 
                 // Only rows whose ParamName matches are updated. Other rows, including label
                 // texts, are written back unchanged.
