@@ -33,11 +33,11 @@ namespace DeviceService
         public event NetWork.ReceiveEvent.PLCRespondHandler ReadSeriesDataComplete;
 
         /// <summary>
-        /// 混合读取：完成时以 地址→值(十六进制字符串) 触发ReadMixedDataComplete
+        /// 混合读取：收到无错误的完整回复时，以 地址→值(十六进制字符串) 触发ReadMixedDataComplete
         /// </summary>
         public void ReadMixedData(string ip, int port, string stationNo, CommandCode code, string[] addresses)
         {
-            Send(ip, port, stationNo, code, (addresses.Length).ToString("X2") + string.Concat(addresses), reply =>
+            Send(ip, port, stationNo, code, addresses.Length.ToString("X2") + string.Concat(addresses), reply =>
             {
                 if (reply == null || reply[0] != '0' || reply.Length != 1 + addresses.Sum(a => ValueLength(a)))
                     return;
@@ -54,7 +54,7 @@ namespace DeviceService
         }
 
         /// <summary>
-        /// 混合写入：pairs每行为 地址、值；完成时以回复的错误码触发WriteMixedDataComplete
+        /// 混合写入：pairs每行为 地址、值；以回复的错误码触发WriteMixedDataComplete，无有效回复时集合为空
         /// </summary>
         public void WriteMixedData(string ip, int port, string stationNo, CommandCode code, string[,] pairs)
         {
@@ -81,7 +81,7 @@ namespace DeviceService
         /// <summary>
         /// 组帧：STX + 内容 + 校验和 + ETX
         /// </summary>
-        public static byte[] Frame(string body)
+        private static byte[] Frame(string body)
         {
             int sum = STX;
             foreach (char c in body)

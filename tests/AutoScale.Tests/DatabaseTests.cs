@@ -16,6 +16,7 @@ namespace AutoScale.Tests
     {
         public DatabaseTests()
         {
+            Dialogs.Messages(); // starts closing message boxes before the first one opens
             Mtd.Language = "cn";
         }
 

@@ -24,6 +24,7 @@ namespace AutoScale.Tests
 
         public SystemConfigTests()
         {
+            Dialogs.Messages(); // starts closing message boxes before the first one opens
             Mtd.Language = "cn";
             Mtd.FunctionType = 0;
             Mtd.MachineType = 20;
