@@ -46,9 +46,13 @@ namespace AutoScale.Tests
             return (DataTable)Dialogs.Find<DataGridView>(form, grid).DataSource;
         }
 
-        static void PumpUntilAllGroupsBound(Form form)
+        /// <summary>Opens the dialog and pumps until the PLC's values fill all four groups.</summary>
+        static frm_SystemConfig Open()
         {
+            frm_SystemConfig form = new frm_SystemConfig();
+            form.Show();
             Dialogs.PumpUntil(() => new[] { "dgvInchOn", "dgvInchOff", "dgvSOT", "dgvOther" }.All(g => Bound(form, g) != null));
+            return form;
         }
 
         [Fact]
@@ -59,10 +63,8 @@ namespace AutoScale.Tests
             plc.Registers["D00200"] = 30;
             plc.Registers["D00300"] = 7;
             plc.Registers["D02725"] = 150;
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 Assert.Equal(new[] { 12.5m, 10000m }, Bound(form, "dgvInchOn").Rows.Cast<DataRow>().Select(r => (decimal)r["IOValue"]));
                 Assert.Equal(3m, Bound(form, "dgvInchOff").Rows[0]["IOValue"]);
                 Assert.Equal(0.7m, Bound(form, "dgvSOT").Rows[0]["IOValue"]);
@@ -74,10 +76,8 @@ namespace AutoScale.Tests
         [Fact]
         public void SaveWritesTheGroupToThePlcInTenths()
         {
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 DataTable inchOn = Bound(form, "dgvInchOn");
                 inchOn.Rows[0]["IOValue"] = 2.5m;
                 inchOn.Rows[1]["IOValue"] = 70000m;
@@ -93,10 +93,8 @@ namespace AutoScale.Tests
         public void InEnglishTheTabsAndMessagesAreEnglish()
         {
             Mtd.Language = "en";
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 Assert.Equal("Vibrator on time", Dialogs.Find<TabPage>(form, "tabPage1").Text);
                 Assert.Equal("Executed successfully", Dialogs.Field<DataTable>(form, "dtLang").Select("ControlName='W0140'").Single()["ControlText"]);
             }
@@ -107,10 +105,8 @@ namespace AutoScale.Tests
         {
             string xml = CopyManualScaleXml();
             Mtd.OnLineManualScaleType = 2;
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 Dialogs.Find<TextBox>(form, "tbZeroUpperlimit").Text = "1.5";
                 Dialogs.Find<TextBox>(form, "tbZeroLowerlimit").Text = "-0.5";
                 Dialogs.Find<TextBox>(form, "tbZeroStableTimes").Text = "2";
@@ -126,10 +122,8 @@ namespace AutoScale.Tests
             saved.ReadXml(xml);
             Assert.Equal(new[] { "1.5", "-0.5", "2", "3", "True" }, new[] { "ZeroUpperlimit", "ZeroLowerlimit", "ZeroStableTimes", "WeightStableTimes", "ManualTare" }
                 .Select(name => saved.Tables["ManualScaleSetting"].Select("ParamName='" + name + "'").Single()["ParamValue"]));
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 Assert.Equal("-0.5", Dialogs.Find<TextBox>(form, "tbZeroLowerlimit").Text);
             }
             File.Delete(xml);
@@ -141,10 +135,8 @@ namespace AutoScale.Tests
             string xml = CopyManualScaleXml();
             string before = File.ReadAllText(xml);
             Mtd.OnLineManualScaleType = 2;
-            using (frm_SystemConfig form = new frm_SystemConfig())
+            using (frm_SystemConfig form = Open())
             {
-                form.Show();
-                PumpUntilAllGroupsBound(form);
                 Dialogs.Find<TextBox>(form, "tbZeroLowerlimit").Text = "-7";
                 Dialogs.Find<TextBox>(form, "tbZeroStableTimes").Text = "abc";
                 Save(form, "ManualScale");
