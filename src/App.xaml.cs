@@ -56,7 +56,7 @@ namespace AutoScale
                 Common.Mtd.BucketLowGaugeValue =string.IsNullOrWhiteSpace(app_config("BucketLowGaugeValue")) ?0:decimal.Parse(app_config("BucketLowGaugeValue"));  //配方下称低限差值
                 Common.Mtd.MachineType =string.IsNullOrWhiteSpace(app_config("MachineType")) ?20:int.Parse(app_config("MachineType"));  
                 Common.Mtd.FunctionType = string.IsNullOrWhiteSpace(app_config("FunctionType")) ? 0 : int.Parse(app_config("FunctionType"));  
-                Common.Mtd.Language = app_config("Language");
+                Common.Mtd.Language = string.IsNullOrWhiteSpace(app_config("Language")) ? "cn" : app_config("Language");
                 Common.Mtd.BarcodeCheckingType =string.IsNullOrWhiteSpace(app_config("BarcodeCheckingType")) ?"1":app_config("BarcodeCheckingType");
                 // These flags are true only for an exact, case-sensitive "Y". Any other text,
                 // including "y", counts as false.
@@ -71,7 +71,7 @@ namespace AutoScale
                 Common.Mtd.OnLineManualScaleType = int.Parse(app_config("OnLineManualScaleType"));
                 // ImportPath is the only key checked for absence first, so it may be left out of
                 // the config entirely. It is also the only value trimmed.
-                Common.Mtd.ImportPath = (System.Configuration.ConfigurationManager.AppSettings["ImportPath"] == null || string.IsNullOrWhiteSpace(app_config("ImportPath"))) ? @"D\File" : app_config("ImportPath").Trim();
+                Common.Mtd.ImportPath = (System.Configuration.ConfigurationManager.AppSettings["ImportPath"] == null || string.IsNullOrWhiteSpace(app_config("ImportPath"))) ? @"D:\File" : app_config("ImportPath").Trim();
 
                 Common.Mtd.IntegratedDbMode = (app_config("IntegratedDbMode") == "Y");
 
@@ -195,6 +195,13 @@ namespace AutoScale
                                 return;
                         }
                         break;
+                }
+                // Like an unlisted MachineType, a FunctionType, CommType or MachineNum with no screen
+                // above exits with code 0, so no windowless copy keeps holding the mutex.
+                if (app.StartupUri == null)
+                {
+                    Environment.Exit(0);
+                    return;
                 }
                 //语言:tw(台湾繁体)；cn(中国简体)；en(英语)；vn(越南)
                 if (!string.IsNullOrEmpty(Common.Mtd.Language))

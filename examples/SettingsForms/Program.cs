@@ -14,7 +14,7 @@ namespace SettingsForms
         [STAThread]
         static void Main(string[] args)
         {
-            Common.Mtd.Language = ConfigurationManager.AppSettings["Language"];
+            Common.Mtd.Language = string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["Language"]) ? "cn" : ConfigurationManager.AppSettings["Language"];
             Common.Mtd.FunctionType = int.Parse(ConfigurationManager.AppSettings["FunctionType"]);
             Common.Mtd.MachineType = int.Parse(ConfigurationManager.AppSettings["MachineType"]);
             Common.Mtd.OnLineManualScaleType = int.Parse(ConfigurationManager.AppSettings["OnLineManualScaleType"]);

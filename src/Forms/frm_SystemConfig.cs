@@ -219,6 +219,13 @@ namespace AutoScale.Forms
         {
             try
             {
+                // The rows may be bound to a grid already (after a save), so they change on the
+                // UI thread only.
+                if (InvokeRequired)
+                {
+                    Invoke(new Action(() => bindPLCValues(IOValues, strGroup)));
+                    return;
+                }
                 switch (strGroup)
                 {
                     case "InchOn":
@@ -563,7 +570,8 @@ namespace AutoScale.Forms
                 Properties.Settings.Default.Save();
 
                 // Only rows whose ParamName matches are updated. Other rows, including label
-                // texts, are written back unchanged.
+                // texts, are written back unchanged. Without ManualScale.xml there are no rows.
+                if (dSet.Tables.Contains("ManualScaleSetting"))
                 foreach (DataRow dr in dSet.Tables["ManualScaleSetting"].Rows)
                 {
                     if (dr["ParamName"].ToString() == "ZeroUpperlimit")

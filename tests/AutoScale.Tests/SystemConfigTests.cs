@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Forms;
@@ -81,11 +83,16 @@ namespace AutoScale.Tests
                 DataTable inchOn = Bound(form, "dgvInchOn");
                 inchOn.Rows[0]["IOValue"] = 2.5m;
                 inchOn.Rows[1]["IOValue"] = 70000m;
+                ConcurrentQueue<int> readBackThreads = new ConcurrentQueue<int>();
+                inchOn.ColumnChanged += (s, e) => readBackThreads.Enqueue(Thread.CurrentThread.ManagedThreadId);
                 Save(form, "InchOn");
 
                 Assert.Equal("执行成功", Dialogs.NextMessage());
                 Assert.Equal(25, plc.Registers["D00100"]);
                 Assert.Equal(700000, plc.Registers["DR00102"]);
+                // The read-back changes the bound rows on the dialog's own thread.
+                Dialogs.PumpUntil(() => readBackThreads.Count == 2);
+                Assert.All(readBackThreads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
             }
         }
 
