@@ -175,8 +175,7 @@ namespace AutoScale.Forms
                 // alone decides the outcome.
                 if (DataBaseNameList.Count > 0)
                 {
-                    bool isSuc = bm.DataBaseBackup(DataBaseNameList, BackupPath, dtime);
-                    return isSuc;
+                    return bm.DataBaseBackup(DataBaseNameList, BackupPath, dtime);
                 }
                 return true;
             }
@@ -195,14 +194,14 @@ namespace AutoScale.Forms
             {
                 if (this.chkBackDebug.Checked)
                 {
-                    string CurrentFloder = AppDomain.CurrentDomain.BaseDirectory;
+                    string CurrentFolder = AppDomain.CurrentDomain.BaseDirectory;
                     // Gives names of the form Debug_yyMMdd_HHmmss, using the same dtime as the
                     // database backup.
                     string fileName = dtime.ToString("yyMMdd") + "_" + dtime.ToString("HHmmss");
 
-                    string callbackFile = BackupPath + "Debug_" + fileName;
+                    string backupFile = BackupPath + "Debug_" + fileName;
                     // Archives the whole application base directory.
-                    ZipHelper.ZipFileDirectory(CurrentFloder, callbackFile + ".rar");
+                    ZipHelper.ZipFileDirectory(CurrentFolder, backupFile + ".rar");
 
                 }
                 return true;
@@ -226,8 +225,7 @@ namespace AutoScale.Forms
                 ofd.Filter = "(*.BAK)|*.BAK";
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
-                    string FileName = ofd.FileName;
-                    this.txtDBRestorePath.Text = FileName;
+                    this.txtDBRestorePath.Text = ofd.FileName;
                 }
             }
             catch (Exception ex)
