@@ -177,10 +177,9 @@ namespace AutoScale.Forms
         {
             try
             {
-                string[] strIO = ltIO.ToArray();
                 fpLoad = new FatekProtocol();
                 fpLoad.ReadMixedDataComplete += new DeviceService.NetWork.ReceiveEvent.PLCRespondHandler(fpLoad_ReadMixedDataComplete);
-                fpLoad.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, strIO);
+                fpLoad.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, ltIO.ToArray());
             }
             catch
             {
@@ -323,10 +322,9 @@ namespace AutoScale.Forms
         {
             try
             {
-                string[] strIO = ltIO.ToArray();
                 fpLoad_InchOn = new FatekProtocol();
                 fpLoad_InchOn.ReadMixedDataComplete += new DeviceService.NetWork.ReceiveEvent.PLCRespondHandler(fpLoadInchOn_ReadMixedDataComplete);
-                fpLoad_InchOn.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, strIO);
+                fpLoad_InchOn.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, ltIO.ToArray());
             }
             catch
             {
@@ -338,10 +336,9 @@ namespace AutoScale.Forms
         {
             try
             {
-                string[] strIO = ltIO.ToArray();
                 fpLoad_InchOff = new FatekProtocol();
                 fpLoad_InchOff.ReadMixedDataComplete += new DeviceService.NetWork.ReceiveEvent.PLCRespondHandler(fpLoadInchOff_ReadMixedDataComplete);
-                fpLoad_InchOff.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, strIO);
+                fpLoad_InchOff.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, ltIO.ToArray());
             }
             catch
             {
@@ -353,10 +350,9 @@ namespace AutoScale.Forms
         {
             try
             {
-                string[] strIO = ltIO.ToArray();
                 fpLoad_SOT = new FatekProtocol();
                 fpLoad_SOT.ReadMixedDataComplete += new DeviceService.NetWork.ReceiveEvent.PLCRespondHandler(fpLoadSOT_ReadMixedDataComplete);
-                fpLoad_SOT.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, strIO);
+                fpLoad_SOT.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, ltIO.ToArray());
             }
             catch
             {
@@ -368,10 +364,9 @@ namespace AutoScale.Forms
         {
             try
             {
-                string[] strIO = ltIO.ToArray();
                 fpLoad_Other = new FatekProtocol();
                 fpLoad_Other.ReadMixedDataComplete += new DeviceService.NetWork.ReceiveEvent.PLCRespondHandler(fpLoadOther_ReadMixedDataComplete);
-                fpLoad_Other.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, strIO);
+                fpLoad_Other.ReadMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.ReadMixedData, ltIO.ToArray());
             }
             catch
             {
@@ -470,7 +465,6 @@ namespace AutoScale.Forms
                 // Commits any cell still being edited, so the DataTable holds the value the user
                 // typed before it is read.
                 this.Validate();
-                AutoScale.BLL.Forms.B_SystemConfig bsc = new AutoScale.BLL.Forms.B_SystemConfig();
                 // Set before the write so the completion handler knows which rows to read back.
                 IOGroup = cms1.Tag.ToString();//右击菜单的Tag为“InchOn”等分组的名称
                 switch (cms1.Tag.ToString())
